@@ -111,7 +111,10 @@ public class Purchaser : MonoBehaviour, IStoreListener
             return;
         }
 
-       
+        if (m_StoreController.products.WithID(testprod).hasReceipt)
+        {
+            PlayerPrefs.SetInt("RemoveADS", 1);
+        }
     }
 
 

@@ -114,7 +114,7 @@ void Start () {
     {
         totalStars = totalLevels * 3;
         
-        for (int x = 0; x < totalLevels; x++)
+        for (int x = 1; x <= totalLevels; x++)
         {
 
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LevelController : MonoBehaviour
+{
+    public int targetBall;
+}
