@@ -23,6 +23,7 @@ public class SuccessController : MonoBehaviour {
     private InterstitialAd interstitial;
 
     bool isShowInit;
+    bool isLastLevel;
     int isAdsRemoved;
 
     public Animator animator;
@@ -67,6 +68,7 @@ void Start () {
 
         if (PlayerPrefs.GetInt("lastLevel") == totalLevels)
 		{
+            isLastLevel = true;
             Invoke("loadGameOver", 2f);
 
 
@@ -179,7 +181,10 @@ void Start () {
     public void playAgain()
     {
         int level = PlayerPrefs.GetInt("lastLevel");
-        level--;
+        if (!isLastLevel)
+        {
+            level--;
+        }
         SceneManager.LoadSceneAsync("Level" + level);
     }
     public void loadHome()

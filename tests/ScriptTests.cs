@@ -176,6 +176,7 @@ public class ScriptTests
         Assert.DoesNotContain("scene: GameOver", seen);
         Assert.Contains("scene: GameOver", Play(0.2f));
         Assert.Equal(3, PlayerPrefs.GetInt("lastLevel"));
+        Assert.Contains("scene: Level3\n", Play(0.1f, Find<SuccessController>("SuccessController").playAgain));
     }
 
     [Fact]
